@@ -248,7 +248,6 @@ public class RealmController : MonoBehaviour
                 }
             }
             GameManager.instance.events.TriggerEvent(JAEvents.OnRedrawFrontier, "");
-            // Goals are only rechecked when a tile is added, not when one is removed.
             UIManager.MyInstance.CheckValidedGoal(realmsList);
         }
     }
@@ -268,6 +267,7 @@ public class RealmController : MonoBehaviour
         }
 
         GameManager.instance.events.TriggerEvent(JAEvents.OnRedrawFrontier, "");
+        UIManager.MyInstance.CheckValidedGoal(realmsList);
     }
 
     /// <summary>

@@ -64,8 +64,8 @@ public class TutoBehaviour : MonoBehaviour
 	{
 		tutoIndex++;
 
-		// Closes when the index reaches the last entry, so the final string is never displayed.
-		if (tutoIndex >= tuto.Length - 1)
+		// Closes on the Next after the last entry.
+		if (tutoIndex >= tuto.Length)
 		{
 			this.gameObject.SetActive(false);
 

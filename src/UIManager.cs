@@ -194,9 +194,8 @@ public class UIManager : MonoBehaviour
                 realmProgression.GetComponent<RealmProgression>().Initialize(realm.power, realm.maxPower);
             }
 
-            // Values at or above maxPower are not pushed, so the bar keeps its last value below
-            // the cap.
-            if (realm == realmData && realmData.power < realmData.maxPower)
+            // Values above maxPower are not pushed, so the bar keeps its last value up to the cap.
+            if (realm == realmData && realmData.power <= realmData.maxPower)
             {
                 realmsProgressionListUI.Find(realm.realmName).GetComponent<RealmProgression>().SetValue(realmData.power);
             }
