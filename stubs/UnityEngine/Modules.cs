@@ -168,17 +168,11 @@ namespace UnityEngine.UI
     }
 
     /// <summary>
-    /// value stays inside [minValue, maxValue].
+    /// value stays inside [0, maxValue].
     /// </summary>
     public class Slider : Component
     {
-        float current, min, max = 1;
-
-        public float minValue
-        {
-            get { return min; }
-            set { min = value; this.value = current; }
-        }
+        float current, max = 1;
 
         public float maxValue
         {
@@ -189,12 +183,12 @@ namespace UnityEngine.UI
         public float value
         {
             get { return current; }
-            set { current = Mathf.Clamp(value, min, max); }
+            set { current = Mathf.Clamp(value, 0, max); }
         }
 
         public float normalizedValue
         {
-            get { return max == min ? 0 : (current - min) / (max - min); }
+            get { return max == 0 ? 0 : current / max; }
         }
     }
 
