@@ -150,6 +150,12 @@ public class JobTests
 
         Assert.True(Player.mainMenu.activeSelf);
         Assert.Contains("AudioSource.Play: music1", output);
+
+        Game.Run("press Start", "wait 2");
+
+        Assert.Equal(2, Player.progressionList.childCount);
+        Assert.Equal(new[] { 1f, 1f }, new[] { "Citrouille", "Navet" }.Select(realm => Game.Bar(Player.progressionList, realm).value));
+        Assert.Equal(170 / 255f, Player.realmsList.Find("Citrouille").GetComponent<UnityEngine.UI.Image>().color.a, 3);
     }
 
     [Fact]

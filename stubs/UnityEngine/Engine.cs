@@ -40,12 +40,13 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame: pending scene loads, Start, Update, due Invokes, LateUpdate, then destroys.
+        /// One frame: destroys queued by the host's input between frames, pending scene loads, Start, Update, due Invokes, LateUpdate, then destroys.
         /// </summary>
         public static void Step()
         {
             Time.Advance();
             Input.BeginFrame();
+            DestroyQueued();
             SceneManager.LoadPending();
             List<MonoBehaviour> waiting;
             while ((waiting = Running().Where(b => !b.started).ToList()).Count > 0)
@@ -66,6 +67,14 @@ namespace UnityEngine
                 }
             }
             SendAll("LateUpdate");
+            DestroyQueued();
+        }
+
+        /// <summary>
+        /// Destroys what was queued, as at the end of a frame.
+        /// </summary>
+        static void DestroyQueued()
+        {
             while (destroyQueue.Count > 0)
             {
                 Object target = destroyQueue[0];
