@@ -188,11 +188,11 @@ public class BlocBehaviour : MonoBehaviour
             if (wasOver)
             {
                 wasOver = false;
-                // Fades the ambient sound from 0.5 to 0 over 0.3 s, then stops it; the null check
-                // covers a tile destroyed during the fade.
+                // Fades the ambient sound from 0.5 to 0 over 0.3 s, then stops it unless the pointer
+                // came back meanwhile; the null check covers a tile destroyed during the fade.
                 tm.AddTween(AnimationCurve.EaseInOut(0, 1, 1, 0), 0.3f, OnSoundUp, (value) =>
                 {
-                    if (audioSource != null)
+                    if (audioSource != null && !wasOver)
                     {
                         audioSource.Stop();
                     }

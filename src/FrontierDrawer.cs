@@ -32,6 +32,7 @@ public class FrontierDrawer : MonoBehaviour
         {
             for (int i = 0; i < frontieres.Count; i++)
             {
+                Destroy(frontieres[i].GetComponent<MeshFilter>().mesh);
                 Destroy(frontieres[i]);
             }
         }

@@ -67,7 +67,10 @@ public class GameManager : MonoBehaviour
     public void Restart()
     {
         //unload game scene
-        SceneManager.UnloadSceneAsync("Game");
+        if (SceneManager.GetSceneByName("Game").isLoaded)
+        {
+            SceneManager.UnloadSceneAsync("Game");
+        }
 
         //enable main menu
         mainMenu.gameObject.SetActive(true);

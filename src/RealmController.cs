@@ -180,8 +180,7 @@ public class RealmController : MonoBehaviour
     }
 
     /// <summary>
-    /// Selecting an unknown name creates the realm but leaves selectedRealm unchanged, so a second
-    /// selection is needed before tiles go to it.
+    /// Selecting an unknown name creates the realm and selects it.
     /// </summary>
     private void OnSelectRealm(string realmName)
     {
@@ -204,11 +203,13 @@ public class RealmController : MonoBehaviour
             if (!foundRealm)
             {
                 OnAddRealm(realmName);
+                selectedRealm = realmsList[realmsList.Count - 1];
             }
         }
         else
         {
             OnAddRealm(realmName);
+            selectedRealm = realmsList[realmsList.Count - 1];
         }
 
         // Raised after every selection request, whether or not the list itself changed.

@@ -182,8 +182,8 @@ public class SceneController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns a realm's tiles keyed by grid position, decoded from the y*1000 + x index; empty if
-	/// no realm has that name.
+	/// Returns a realm's tile types keyed by grid position, decoded from the y*1000 + x index; empty
+	/// if no realm has that name.
 	/// </summary>
 	Dictionary<Vector2Int, int> GetTmpFrom(string name)
 	{
@@ -204,7 +204,7 @@ public class SceneController : MonoBehaviour
 			{
 				// 2003 decodes to (3, 2).
 				Vector2Int pos = new Vector2Int(i % 1000, Mathf.FloorToInt(i / 1000));
-				tmp.Add(pos, i);
+				tmp.Add(pos, blocs[pos].blocType);
 			}
 		}
 		return tmp;
@@ -491,13 +491,13 @@ public class SceneController : MonoBehaviour
 				int mage = NumberOf(tiles, 7);
 				if (mage > 3)
 				{
-					if (!genRule.ContainsKey("genForet"))
+					if (!genRule.ContainsKey("genMage"))
 					{
-						genRule.Add("genForet", 1);
+						genRule.Add("genMage", 1);
 					}
-					if (genRule["genForet"] > 0)
+					if (genRule["genMage"] > 0)
 					{
-						genRule["genForet"]--;
+						genRule["genMage"]--;
 						return 8;
 					}
 				}
@@ -575,14 +575,14 @@ public class SceneController : MonoBehaviour
 					{
 						if (tmp1.ContainsKey(localV2Int))
 						{
-							rdmBloc = Generate(tmp3, localV2Int, blocs[localV2Int].blocType, "Poireau");
+							rdmBloc = Generate(tmp1, localV2Int, blocs[localV2Int].blocType, "Navet");
 						}
 					}
 					if (rdmBloc == -1)
 					{
 						if (tmp2.ContainsKey(localV2Int))
 						{
-							rdmBloc = Generate(tmp3, localV2Int, blocs[localV2Int].blocType, "Navet");
+							rdmBloc = Generate(tmp2, localV2Int, blocs[localV2Int].blocType, "Poireau");
 						}
 					}
 					if (rdmBloc > -1)

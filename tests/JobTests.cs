@@ -53,6 +53,9 @@ public class JobTests
         AudioSource sound = Game.Tile(2, 0).GetComponent<AudioSource>();
         Assert.True(sound.isPlaying);
         Assert.Equal("Forest ambient", sound.clip.name);
+
+        Game.Run("hover 3 3", "wait 0.1", "hover 2 0", "wait 1");
+        Assert.True(sound.isPlaying);
     }
 
     [Fact]
@@ -64,6 +67,9 @@ public class JobTests
         Assert.Equal(1f, Player.realmsList.Find("Citrouille").GetComponent<UnityEngine.UI.Image>().color.a);
         Assert.Equal(170 / 255f, Player.realmsList.Find("Navet").GetComponent<UnityEngine.UI.Image>().color.a, 3);
         Game.AssertColor(Player.data.citrouilleColor, Camera.main.backgroundColor);
+
+        GameManager.instance.events.TriggerEvent(JAEvents.OnSelectRealm, "Poireau");
+        Assert.Equal("Poireau", Game.Realms.selectedRealm.realmName);
     }
 
     [Fact]
@@ -82,6 +88,9 @@ public class JobTests
         Assert.Equal(8, frontier.vertices.Length);
         Assert.Single(output.Split('\n'), line => line == "AudioSource.PlayOneShot: add tile");
         Assert.Contains("ParticleSystem.Play: bloc1/CitrouilleParticles", output);
+
+        Game.Run("click 2 1");
+        Assert.True(frontier == null);
     }
 
     [Fact]
@@ -146,6 +155,7 @@ public class JobTests
         Assert.False(Player.gameCanvas.activeSelf);
         Assert.Null(Object.FindObjectOfType<SceneController>());
 
+        Game.Run("wait 1");
         string output = Game.Run("key Escape", "wait 1");
 
         Assert.True(Player.mainMenu.activeSelf);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -32,27 +31,26 @@ public class LevelTests
     }
 
     [Fact]
-    public void RealmTilesNextToTileTenAlternateThePlainAndForestCounters()
+    public void ForestAndMageCapsCountApart()
     {
-        Game.StartLevel(Map((9, "10"), (11, "10"), (1010, "8")), Map((9, ""), (11, ""), (1010, "8")), Map((9, ""), (11, "6"), (1010, "")));
-        Game.Run("click 9 0", "click 11 0", "click 10 1");
+        Game.StartLevel("8,8,8,8\n8,8,7,7\n7,7,9,9\n9,9,9,1", ",,,\n,,,\n,,,\n,,,");
 
         Game.Scene.AddLevel();
-        Assert.Equal((8, 6), (Game.Tile(9, 0).blocType, Game.Tile(11, 0).blocType));
-        Assert.Equal((4, 1, 5), (Game.Realm("Citrouille").power, Game.Realm("Citrouille").food, Game.Realm("Citrouille").goods));
 
-        Game.Scene.AddLevel();
-        Assert.Equal((8, 7), (Game.Tile(9, 0).blocType, Game.Tile(10, 1).blocType));
+        Assert.Equal("9,8,8,8|8,8,7,7|8,7,9,9|9,9,9,1", Game.Types());
     }
 
-    /// <summary>
-    /// A 12x12 map of lakes with the Citrouille castle on tile 10, at (10, 0), and the given cells
-    /// by tile index.
-    /// </summary>
-    static string Map(params (int index, string type)[] cells)
+    [Fact]
+    public void RealmTilesFollowTheirOwnRealmsNeighbours()
     {
-        Dictionary<int, string> types = cells.ToDictionary(cell => cell.index, cell => cell.type);
-        types[10] = "1";
-        return string.Join("\n", Enumerable.Range(0, 12).Select(y => string.Join(",", Enumerable.Range(0, 12).Select(x => types.GetValueOrDefault(y * 1000 + x, "9")))));
+        Game.StartLevel("9,9,8,8,9\n9,1,10,10,9\n9,9,9,10,9\n9,3,10,2,9\n9,9,9,9,9", "9,9,,,9\n9,1,,,9\n9,9,9,,9\n9,3,,2,9\n9,9,9,9,9");
+        Game.Run("click 1 1", "click 2 1", "click 3 1", "click 2 0", "click 3 0", "click 3 3", "click 3 2", "click 1 3", "click 2 3");
+
+        Game.Scene.AddLevel();
+
+        // Citrouille's forests and plains beside its plains alternate their counters; each castle
+        // turns its plain into a village.
+        Assert.Equal("9,9,8,7,9|9,1,8,6,9|9,9,9,0,9|9,3,0,2,9|9,9,9,9,9", Game.Types());
+        Assert.Equal((6, 1, 5), (Game.Realm("Citrouille").power, Game.Realm("Citrouille").food, Game.Realm("Citrouille").goods));
     }
 }

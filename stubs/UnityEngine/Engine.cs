@@ -80,7 +80,12 @@ namespace UnityEngine
                 Object target = destroyQueue[0];
                 destroyQueue.RemoveAt(0);
                 GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-                if (!go.destroyed)
+                if (go == null)
+                {
+                    // An asset made at run time, such as a mesh: it only stops being usable.
+                    target.destroyed = true;
+                }
+                else if (!go.destroyed)
                 {
                     Deactivate(go);
                     go.transform.SetParent(null);

@@ -70,6 +70,11 @@ namespace UnityEngine.SceneManagement
         Additive
     }
 
+    public struct Scene
+    {
+        public bool isLoaded { get; internal set; }
+    }
+
     /// <summary>
     /// The host registers a builder for each scene name. A scene is built at the start of the next
     /// frame; what its builder makes belongs to it and gets its messages once the builder returns.
@@ -97,16 +102,20 @@ namespace UnityEngine.SceneManagement
             pending.Add((sceneName, mode));
         }
 
+        public static Scene GetSceneByName(string sceneName)
+        {
+            return new Scene { isLoaded = loaded.Contains(sceneName) };
+        }
+
         /// <summary>
-        /// Destroys the scene's objects at the end of the frame; a scene not loaded logs an error and
-        /// gives null.
+        /// Destroys the scene's objects at the end of the frame; a scene not loaded throws, as in
+        /// Unity.
         /// </summary>
         public static AsyncOperation UnloadSceneAsync(string sceneName)
         {
             if (!loaded.Remove(sceneName))
             {
-                Debug.LogError("Scene to unload is invalid: " + sceneName);
-                return null;
+                throw new ArgumentException("Scene to unload is invalid");
             }
             foreach (GameObject go in Engine.objects.Where(o => o.scene == sceneName))
             {
