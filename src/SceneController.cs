@@ -114,7 +114,7 @@ public class SceneController : MonoBehaviour
 			AddBlocs(levelScriptable.GetBaseLevel(levelIndex), levelSize);
 			FocusCamera(data.verticalOffset, levelSize, data.zoomFactor, true);
 
-			em.TriggerEvent(JAEvents.OnPlaySound, "OnLevelUpSound");
+			em.TriggerEvent(JAEvents.OnPlaySound, JAEvents.OnLevelUpSound);
 
 			// Realm totals are recomputed after tiles may have been retyped.
 			GetComponent<RealmController>().OnRecalcRealm();
