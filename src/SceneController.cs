@@ -149,7 +149,7 @@ public class SceneController : MonoBehaviour
 
 				BlocScriptable Bs = data.blocScriptablesList[rdmBloc];
 
-				GameObject newBloc = Instantiate(Bs.blocPrefab, (float)x * xOffset + (float)y * yOffset, Quaternion.identity, transform);
+				GameObject newBloc = Instantiate(Bs.blocPrefab, x * xOffset + y * yOffset, Quaternion.identity, transform);
 				BlocBehaviour Bb = newBloc.GetComponent<BlocBehaviour>();
 
 				float distance = (new Vector2(x, y) - new Vector2(baseSize / 2f, baseSize / 2f)).magnitude;
@@ -598,7 +598,7 @@ public class SceneController : MonoBehaviour
 							{
 								em.TriggerEvent(JAEvents.OnAddRealm, Bs.realmName);
 							}
-							GameObject newBloc = Instantiate(Bs.blocPrefab, (float)x * xOffset + (float)y * yOffset, Quaternion.identity, transform);
+							GameObject newBloc = Instantiate(Bs.blocPrefab, x * xOffset + y * yOffset, Quaternion.identity, transform);
 							BlocBehaviour Bb = newBloc.GetComponent<BlocBehaviour>();
 							Bb.Spawn(distance * 0.1f * SRandom.Range(0.95f, 1.05f));
 
@@ -630,7 +630,7 @@ public class SceneController : MonoBehaviour
 						{
 							em.TriggerEvent(JAEvents.OnAddRealm, Bs.realmName);
 						}
-						GameObject newBloc = Instantiate(Bs.blocPrefab, (float)x * xOffset + (float)y * yOffset, Quaternion.identity, transform);
+						GameObject newBloc = Instantiate(Bs.blocPrefab, x * xOffset + y * yOffset, Quaternion.identity, transform);
 						BlocBehaviour Bb = newBloc.GetComponent<BlocBehaviour>();
 						Bb.Spawn(distance * 0.1f * SRandom.Range(0.95f, 1.05f));
 
