@@ -541,9 +541,9 @@ public class SceneController : MonoBehaviour
 	/// </summary>
 	void AddBlocs(Dictionary<Vector2Int, int> level, int baseSize)
 	{
-		Dictionary<Vector2Int, int> tmp1 = GetTmpFrom("Navet");
-		Dictionary<Vector2Int, int> tmp2 = GetTmpFrom("Poireau");
-		Dictionary<Vector2Int, int> tmp3 = GetTmpFrom("Citrouille");
+		Dictionary<Vector2Int, int> navetTiles = GetTmpFrom("Navet");
+		Dictionary<Vector2Int, int> poireauTiles = GetTmpFrom("Poireau");
+		Dictionary<Vector2Int, int> citrouilleTiles = GetTmpFrom("Citrouille");
 
 		// Rules read these snapshots taken before any change, so retyping one tile does not affect
 		// its neighbours in the same pass.
@@ -566,23 +566,23 @@ public class SceneController : MonoBehaviour
 
 					if (rdmBloc == -1)
 					{
-						if (tmp3.ContainsKey(localV2Int))
+						if (citrouilleTiles.ContainsKey(localV2Int))
 						{
-							rdmBloc = Generate(tmp3, localV2Int, blocs[localV2Int].blocType, "Citrouille");
+							rdmBloc = Generate(citrouilleTiles, localV2Int, blocs[localV2Int].blocType, "Citrouille");
 						}
 					}
 					if (rdmBloc == -1)
 					{
-						if (tmp1.ContainsKey(localV2Int))
+						if (navetTiles.ContainsKey(localV2Int))
 						{
-							rdmBloc = Generate(tmp1, localV2Int, blocs[localV2Int].blocType, "Navet");
+							rdmBloc = Generate(navetTiles, localV2Int, blocs[localV2Int].blocType, "Navet");
 						}
 					}
 					if (rdmBloc == -1)
 					{
-						if (tmp2.ContainsKey(localV2Int))
+						if (poireauTiles.ContainsKey(localV2Int))
 						{
-							rdmBloc = Generate(tmp2, localV2Int, blocs[localV2Int].blocType, "Poireau");
+							rdmBloc = Generate(poireauTiles, localV2Int, blocs[localV2Int].blocType, "Poireau");
 						}
 					}
 					if (rdmBloc > -1)
