@@ -35,7 +35,7 @@ public class RealmController : MonoBehaviour
 
     private SceneController sceneController;
 
-    public event EventHandler OnReamlListChanged;
+    public event EventHandler OnRealmListChanged;
 
     private void Awake()
     {
@@ -135,7 +135,7 @@ public class RealmController : MonoBehaviour
             realmData.gold = 0;
             foreach (int tile in realmData.tiles)
             {
-                BlocScriptable script = GameManager.instance.activeScene.GetBlocSpriptableFromIndex(tile);
+                BlocScriptable script = GameManager.instance.activeScene.GetBlocScriptableFromIndex(tile);
                 realmData.power += script.power;
                 realmData.food += script.food;
                 realmData.goods += script.goods;
@@ -213,7 +213,7 @@ public class RealmController : MonoBehaviour
         }
 
         // Raised after every selection request, whether or not the list itself changed.
-        OnReamlListChanged?.Invoke(this, EventArgs.Empty);
+        OnRealmListChanged?.Invoke(this, EventArgs.Empty);
     }
 
     /// <summary>
@@ -233,7 +233,7 @@ public class RealmController : MonoBehaviour
                     if (!realm.tiles.Contains(index))
                     {
                         realm.tiles.Add(index);
-                        BlocScriptable script = GameManager.instance.activeScene.GetBlocSpriptableFromIndex(index);
+                        BlocScriptable script = GameManager.instance.activeScene.GetBlocScriptableFromIndex(index);
                         realm.power += script.power;
                         realm.food += script.food;
                         realm.goods += script.goods;
@@ -280,7 +280,7 @@ public class RealmController : MonoBehaviour
         if (realm.tiles.Contains(tileIndex))
         {
             realm.tiles.Remove(tileIndex);
-            BlocScriptable script = GameManager.instance.activeScene.GetBlocSpriptableFromIndex(tileIndex);
+            BlocScriptable script = GameManager.instance.activeScene.GetBlocScriptableFromIndex(tileIndex);
             realm.power -= script.power;
             realm.food -= script.food;
             realm.goods -= script.goods;

@@ -246,28 +246,28 @@ public class SceneController : MonoBehaviour
 				return 5;
 
 			case 5:
-				if (NeightbourContain(tiles, pos, 15) > 0)
+				if (NeighbourContain(tiles, pos, 15) > 0)
 				{
 					return 6;
 				}
 				break;
 
 			case 6:
-				if (NeightbourContain(tiles, pos, 9) > 0)
+				if (NeighbourContain(tiles, pos, 9) > 0)
 				{
 					return 10;
 				}
-				if (NeightbourContain(tiles, pos, 8) > 0)
+				if (NeighbourContain(tiles, pos, 8) > 0)
 				{
 					return 5;
 				}
-				if (NeightbourContain(tiles, pos, 7) > 0)
+				if (NeighbourContain(tiles, pos, 7) > 0)
 				{
 					return 5;
 				}
 				break;
 			case 8:
-				if (NeightbourContain(tiles, pos, 10) > 0)
+				if (NeighbourContain(tiles, pos, 10) > 0)
 				{
 					if (!genRule.ContainsKey(realm + "foret"))
 					{
@@ -283,27 +283,27 @@ public class SceneController : MonoBehaviour
 						return 8;
 					return 7;
 				}
-				if (NeightbourContain(tiles, pos, 15) > 0)
+				if (NeighbourContain(tiles, pos, 15) > 0)
 				{
 					return 10;
 				}
-				if (NeightbourContain(tiles, pos, 6) > 0)
+				if (NeighbourContain(tiles, pos, 6) > 0)
 				{
 					return 10;
 				}
-				if (NeightbourContain(tiles, pos, 10) > 1)
+				if (NeighbourContain(tiles, pos, 10) > 1)
 				{
 					return 6;
 				}
 				break;
 			case 9:
-				if (NeightbourContain(tiles, pos, 6) > 0)
+				if (NeighbourContain(tiles, pos, 6) > 0)
 				{
 					return 10;
 				}
 				break;
 			case 10:
-				if (NeightbourContain(tiles, pos, 10) > 0)
+				if (NeighbourContain(tiles, pos, 10) > 0)
 				{
 					if (!genRule.ContainsKey(realm + "plaine"))
 					{
@@ -317,33 +317,33 @@ public class SceneController : MonoBehaviour
 						return 8;
 					return 6;
 				}
-				if (NeightbourContain(tiles, pos, 1) > 0)
+				if (NeighbourContain(tiles, pos, 1) > 0)
 				{
 					return 0;
 				}
-				if (NeightbourContain(tiles, pos, 2) > 0)
+				if (NeighbourContain(tiles, pos, 2) > 0)
 				{
 					return 0;
 				}
-				if (NeightbourContain(tiles, pos, 3) > 0)
+				if (NeighbourContain(tiles, pos, 3) > 0)
 				{
 					return 0;
 				}
-				if (NeightbourContain(tiles, pos, 9) > 0)
+				if (NeighbourContain(tiles, pos, 9) > 0)
 				{
 					return 0;
 				}
-				if (NeightbourContain(tiles, pos, 15) > 0)
+				if (NeighbourContain(tiles, pos, 15) > 0)
 				{
 					return 0;
 				}
-				if (NeightbourContain(tiles, pos, 15, true) == 0)
+				if (NeighbourContain(tiles, pos, 15, true) == 0)
 				{
 					return 15;
 				}
 				break;
 			case 14:
-				if (NeightbourContain(tiles, pos, 0) > 0)
+				if (NeighbourContain(tiles, pos, 0) > 0)
 				{
 					return 15;
 				}
@@ -353,7 +353,7 @@ public class SceneController : MonoBehaviour
 				}
 				break;
 			case 15:
-				if (NeightbourContain(tiles, pos, 6) > 0 && NeightbourContain(tiles, pos, 0) == 0)
+				if (NeighbourContain(tiles, pos, 6) > 0 && NeighbourContain(tiles, pos, 0) == 0)
 				{
 					return 14;
 				}
@@ -366,7 +366,7 @@ public class SceneController : MonoBehaviour
 	/// Counts the four edge neighbours holding contain, plus the four diagonals when extended;
 	/// cells outside the dictionary are ignored.
 	/// </summary>
-	int NeightbourContain(Dictionary<Vector2Int, int> tiles, Vector2Int pos, int contain, bool extended = false)
+	int NeighbourContain(Dictionary<Vector2Int, int> tiles, Vector2Int pos, int contain, bool extended = false)
 	{
 		int result = 0;
 		if (tiles.ContainsKey(pos + Vector2Int.left))
@@ -456,10 +456,10 @@ public class SceneController : MonoBehaviour
 					}
 				}
 
-				int detectMap = NeightbourContain(tiles, pos, 15, true);
-				detectMap += NeightbourContain(tiles, pos, 1, true);
-				detectMap += NeightbourContain(tiles, pos, 2, true);
-				detectMap += NeightbourContain(tiles, pos, 3, true);
+				int detectMap = NeighbourContain(tiles, pos, 15, true);
+				detectMap += NeighbourContain(tiles, pos, 1, true);
+				detectMap += NeighbourContain(tiles, pos, 2, true);
+				detectMap += NeighbourContain(tiles, pos, 3, true);
 
 				// Only edge tiles with nothing of types 15, 1, 2 or 3 around them, diagonals
 				// included, become 14.
@@ -714,7 +714,7 @@ public class SceneController : MonoBehaviour
 	/// <summary>
 	/// Linear search over all tiles; null when no tile has that index.
 	/// </summary>
-	public BlocScriptable GetBlocSpriptableFromIndex(int index)
+	public BlocScriptable GetBlocScriptableFromIndex(int index)
 	{
 		foreach (KeyValuePair<Vector2Int, BlocBehaviour> p in blocs)
 		{

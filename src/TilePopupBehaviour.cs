@@ -36,7 +36,7 @@ public class TilePopupBehaviour : MonoBehaviour
 		int i = -1;
 		if (int.TryParse(index, out i))
 		{
-			BlocScriptable bs = GameManager.instance.activeScene.GetBlocSpriptableFromIndex(i);
+			BlocScriptable bs = GameManager.instance.activeScene.GetBlocScriptableFromIndex(i);
 			titleTMP.text = bs.blocName;
 
 			powerTMP.text = string.Format("{0}{1} Power", bs.power > 0 ? "+" : "", bs.power);
