@@ -145,9 +145,9 @@ public class SceneController : MonoBehaviour
 		{
 			for (int y = 0; y < baseSize; ++y)
 			{
-				int rdmBloc = level[new Vector2Int(x, y)];
+				int blocType = level[new Vector2Int(x, y)];
 
-				BlocScriptable Bs = data.blocScriptablesList[rdmBloc];
+				BlocScriptable Bs = data.blocScriptablesList[blocType];
 
 				GameObject newBloc = Instantiate(Bs.blocPrefab, x * xOffset + y * yOffset, Quaternion.identity, transform);
 				BlocBehaviour Bb = newBloc.GetComponent<BlocBehaviour>();
@@ -158,7 +158,7 @@ public class SceneController : MonoBehaviour
 				Bb.Spawn(distance * 0.1f * SRandom.Range(0.95f, 1.05f));
 
 				// Tile index packs y*1000 + x, so x must stay under 1000; (3, 2) gives 2003.
-				Bb.Setup(y * 1000 + x, Bs, rdmBloc);
+				Bb.Setup(y * 1000 + x, Bs, blocType);
 				newBloc.name = string.Format("bloc{0}", Bb.blocIndex);
 				blocs.Add(new Vector2Int(x, y), Bb);
 
@@ -556,38 +556,38 @@ public class SceneController : MonoBehaviour
 			for (int y = 0; y < baseSize; ++y)
 			{
 				Vector2Int localV2Int = new Vector2Int(x, y);
-				int rdmBloc = level[localV2Int];
+				int blocType = level[localV2Int];
 
-				if (rdmBloc < 0)
+				if (blocType < 0)
 				{
 					// A negative cell needs an existing tile here, since blocs is read by
 					// position.
-					rdmBloc = GeneralGenerate(tmpWorld, localV2Int, blocs[localV2Int].blocType);
+					blocType = GeneralGenerate(tmpWorld, localV2Int, blocs[localV2Int].blocType);
 
-					if (rdmBloc == -1)
+					if (blocType == -1)
 					{
 						if (citrouilleTiles.ContainsKey(localV2Int))
 						{
-							rdmBloc = Generate(citrouilleTiles, localV2Int, blocs[localV2Int].blocType, "Citrouille");
+							blocType = Generate(citrouilleTiles, localV2Int, blocs[localV2Int].blocType, "Citrouille");
 						}
 					}
-					if (rdmBloc == -1)
+					if (blocType == -1)
 					{
 						if (navetTiles.ContainsKey(localV2Int))
 						{
-							rdmBloc = Generate(navetTiles, localV2Int, blocs[localV2Int].blocType, "Navet");
+							blocType = Generate(navetTiles, localV2Int, blocs[localV2Int].blocType, "Navet");
 						}
 					}
-					if (rdmBloc == -1)
+					if (blocType == -1)
 					{
 						if (poireauTiles.ContainsKey(localV2Int))
 						{
-							rdmBloc = Generate(poireauTiles, localV2Int, blocs[localV2Int].blocType, "Poireau");
+							blocType = Generate(poireauTiles, localV2Int, blocs[localV2Int].blocType, "Poireau");
 						}
 					}
-					if (rdmBloc > -1)
+					if (blocType > -1)
 					{
-						BlocScriptable Bs = data.blocScriptablesList[rdmBloc];
+						BlocScriptable Bs = data.blocScriptablesList[blocType];
 						float distance = (new Vector2(x, y) - new Vector2(baseSize / 2f, baseSize / 2f)).magnitude;
 
 						// Cells beyond the previous size get a fresh tile; existing ones are only
@@ -602,14 +602,14 @@ public class SceneController : MonoBehaviour
 							BlocBehaviour Bb = newBloc.GetComponent<BlocBehaviour>();
 							Bb.Spawn(distance * 0.1f * SRandom.Range(0.95f, 1.05f));
 
-							Bb.Setup(y * 1000 + x, Bs, rdmBloc);
+							Bb.Setup(y * 1000 + x, Bs, blocType);
 							newBloc.name = string.Format("bloc{0}", Bb.blocIndex);
 							blocs.Add(new Vector2Int(x, y), Bb);
 						}
 						if (blocs[localV2Int].myBlocData != Bs)
 						{
 							// Retypes the tile in place; only city tiles raise the realm events.
-							blocs[localV2Int].Setup(y * 1000 + x, Bs, rdmBloc, true);
+							blocs[localV2Int].Setup(y * 1000 + x, Bs, blocType, true);
 							if (Bs.isCity)
 							{
 								em.TriggerEvent(JAEvents.OnAddRealm, Bs.realmName);
@@ -621,7 +621,7 @@ public class SceneController : MonoBehaviour
 				}
 				else
 				{
-					BlocScriptable Bs = data.blocScriptablesList[rdmBloc];
+					BlocScriptable Bs = data.blocScriptablesList[blocType];
 					float distance = (new Vector2(x, y) - new Vector2(baseSize / 2f, baseSize / 2f)).magnitude;
 
 					if (!blocs.ContainsKey(localV2Int))
@@ -634,13 +634,13 @@ public class SceneController : MonoBehaviour
 						BlocBehaviour Bb = newBloc.GetComponent<BlocBehaviour>();
 						Bb.Spawn(distance * 0.1f * SRandom.Range(0.95f, 1.05f));
 
-						Bb.Setup(y * 1000 + x, Bs, rdmBloc);
+						Bb.Setup(y * 1000 + x, Bs, blocType);
 						newBloc.name = string.Format("bloc{0}", Bb.blocIndex);
 						blocs.Add(new Vector2Int(x, y), Bb);
 					}
 					if (blocs[localV2Int].myBlocData != Bs)
 					{
-						blocs[localV2Int].Setup(y * 1000 + x, Bs, rdmBloc, true);
+						blocs[localV2Int].Setup(y * 1000 + x, Bs, blocType, true);
 						if (Bs.isCity)
 						{
 							em.TriggerEvent(JAEvents.OnAddRealm, Bs.realmName);
